@@ -71,5 +71,25 @@ namespace NorroRix.Security
 
 			return SecurityPrivileges.HasPrivilege(RequestedPrivilege, _Masks);
 		}
+
+		/// <summary>
+		/// Reads Level.n.Name and Level.n.Masks (four hex words, one a group) from the config file.
+		/// A level the file lacks keeps an empty name and zero masks.
+		/// </summary>
+		private void Init()
+		{
+			ConfigFile oConfig = new ConfigFile(Security.ConfigPath);
+			string sName = oConfig.GetValue("Level." + _Level + ".Name");
+			string sMasks = oConfig.GetValue("Level." + _Level + ".Masks");
+
+			if (sName != null)
+				_Name = sName;
+			if (sMasks == null)
+				return;
+
+			string[] Words = sMasks.Split(',');
+			for (int i = 0; i < _Masks.Length; i++)
+				_Masks[i] = Convert.ToUInt32(Words[i].Trim(), 16);
+		}
 	}
 }

@@ -51,6 +51,18 @@ namespace NorroRix.Security
 		  _Level = new Level(iLevel);
 	  }
 
+	  ///<summary>The ID of the user's account. </summary>
+	  public int UserID
+	  {
+		  get { return _UserID; }
+	  }
+
+	  ///<summary>The name of the user's account. </summary>
+	  public string UserName
+	  {
+		  get { return _UserName; }
+	  }
+
 	  ///<summary>Determines if the User is authorized for a given Privilege. </summary>
 	  ///<param name="RequestedPrivilege">The Privilege requested.</param>
 	  ///<returns>True if authorized, else false.</returns>

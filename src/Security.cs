@@ -107,6 +107,7 @@ namespace NorroRix.Security
 		  OwnerForm.ShowDialog();	// no parent, show normally...
 	
 		  UserName = OwnerForm.UserName;
+		  OwnerForm.Dispose();
 		}
 
 		///<summary>Logs in the user and returns the A User object with the active credentials. </summary>
@@ -123,6 +124,7 @@ namespace NorroRix.Security
 		  OwnerForm.ShowDialog();	// no parent, show normally...
 	
 		  UserID = OwnerForm.UserID;
+		  OwnerForm.Dispose();
 		}
 		///<summary>Gets the User with the given name if one can be found. </summary>
 		///<param name="UserName">The name of the User.</param>

@@ -97,26 +97,26 @@ namespace NorroRix.Security
 	  static public UInt32 DeleteTOUSchedule { get {return (BIT << 10) | SECURITY_MASKS[1]; } }
 	  ///<summary> The privilege to create a new report.</summary> 
 	  ///<value>The privilege to create a new report. (RW)</value>
-	  static public UInt32 CreateReport { get {return (BIT << 9) | SECURITY_MASKS[1]; } }
+	  static public UInt32 CreateReport { get {return (BIT << 9) | SECURITY_MASKS[2]; } }
 	  
 	  ///<summary> The privilege to edit report.</summary> 
 	  ///<value>The privilege to edit report. (RW)</value>
-	  static public UInt32 EditReport { get {return (BIT << 11) | SECURITY_MASKS[1]; } }
+	  static public UInt32 EditReport { get {return (BIT << 11) | SECURITY_MASKS[2]; } }
 
 	  ///<summary> The privilege to delete report.</summary> 
 	  ///<value>The privilege to delete report. (RW)</value>
-	  static public UInt32 DeleteReport { get {return (BIT << 10) | SECURITY_MASKS[1]; } }
+	  static public UInt32 DeleteReport { get {return (BIT << 10) | SECURITY_MASKS[2]; } }
 	  ///<summary> The privilege to create a new hierarchy.</summary> 
 	  ///<value>The privilege to create a new hierarchy. (RW)</value>
-	  static public UInt32 CreateHierarchy { get {return (BIT << 9) | SECURITY_MASKS[1]; } }
+	  static public UInt32 CreateHierarchy { get {return (BIT << 9) | SECURITY_MASKS[3]; } }
 	  
 	  ///<summary> The privilege to edit hierarchy.</summary> 
 	  ///<value>The privilege to edit hierarchy. (RW)</value>
-	  static public UInt32 EditHierarchy { get {return (BIT << 11) | SECURITY_MASKS[1]; } }
+	  static public UInt32 EditHierarchy { get {return (BIT << 11) | SECURITY_MASKS[3]; } }
 
 	  ///<summary> The privilege to delete hierarchy.</summary> 
 	  ///<value>The privilege to delete hierarchy. (RW)</value>
-	  static public UInt32 DeleteHierarchy { get {return (BIT << 10) | SECURITY_MASKS[1]; } }
+	  static public UInt32 DeleteHierarchy { get {return (BIT << 10) | SECURITY_MASKS[3]; } }
 	  #endregion properties
     }
 }

@@ -167,6 +167,9 @@ namespace NorroRix.Security.Tests
 			Assert.Equal("Supervisor", oSupervisor.Name);
 			Assert.Equal(1, oSupervisor.SecurityLevel);
 			Assert.True(oSupervisor.HasPrivilege(SecurityPrivileges.DeleteTOUSchedule));
+			Assert.True(oSupervisor.HasPrivilege(SecurityPrivileges.EditReport));
+			Assert.False(oSupervisor.HasPrivilege(SecurityPrivileges.EditHierarchy));
+			Assert.False(SecurityPrivileges.HasPrivilege(SecurityPrivileges.CreateReport, new uint[] { 0, 0x40000E00, 0, 0 }));
 			Assert.False(new Level(2).HasPrivilege(SecurityPrivileges.DeleteTOUSchedule));
 		}
 

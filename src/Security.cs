@@ -76,16 +76,15 @@ namespace NorroRix.Security
 	  #endregion properties
 
 	  ///<summary>Converts the encrypted password into a string. </summary>
-	  ///<param name="Something">The encrypted password byte array. </param>
+	  ///<param name="EncryptedPassword">The encrypted password byte array. </param>
 	  ///<returns>The original password string.</returns>
-	  public static string DeFandangoIt(object Something)
+	  public static string DeFandangoIt(object EncryptedPassword)
 	  {
 		try 
 		{
 		  BlowFish bf = new BlowFish();
-		  byte[] encblob = (byte[]) Something;
-		  string sTmp = bf.Decrypt(encblob);
-		  return sTmp;
+		  byte[] encblob = (byte[]) EncryptedPassword;
+		  return bf.Decrypt(encblob);
 		}
 		catch (Exception e)
 		{

@@ -26,9 +26,7 @@ namespace NorroRix.Security
 		/// </summary>
 		private bool IsSpecialLevel()
 		{
-			int[] Levels = _SpecialSMSLevels;
-
-			foreach (int level in Levels)
+			foreach (int level in _SpecialSMSLevels)
 			{
 				if (level == _Level)
 					return true;

@@ -15,7 +15,7 @@ using Xunit;
 namespace NorroRix.Security.Tests
 {
 	/// <summary>
-	/// The jobs of shared/jobs.md as a host runs them, on a fresh account store built from
+	/// The library's jobs as a host runs them, on a fresh account store built from
 	/// src/accounts.sql and example/users.sql, with the example's levels.
 	/// </summary>
 	public class SecurityTests : IDisposable
